@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -28,7 +27,9 @@ public abstract class GameTest : IDisposable
 
     protected static string Do(params string[] commands)
     {
-        return commands.Select(Host.Do).Last();
+        string shown = string.Empty;
+        foreach (string command in commands) shown = Host.Do(command);
+        return shown;
     }
 
     protected static T Get<T>(string name)
