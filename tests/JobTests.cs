@@ -197,7 +197,9 @@ public class JobTests : GameTest
         FlyToHole();
         Do("click Next Level");
         GameObject buyPanel = GameObject.Find("Buy Panel");
-        Do("click Buy With Stars");
+        Do("escape");
+        Assert.False(buyPanel.activeSelf);
+        Do("click Next Level", "click Buy With Stars");
         Assert.False(buyPanel.activeSelf);
         Assert.True(Saved.levelsBoughtByStars[3]);
         Assert.Equal(1, Saved.stars);
