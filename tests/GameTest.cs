@@ -60,8 +60,17 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected static void FlyToHole()
     {
-        for (int i = 0; i < 900 && Get<PolygonCollider2D>("Player").enabled; i++) Do("touch Black Hole 1");
+        TouchUntil("Black Hole", () => !Get<PolygonCollider2D>("Player").enabled);
         Do("frames 100");
+    }
+
+    /// <summary>
+    /// Holds a touch on the object, a frame at a time, until done; at most 15 seconds.
+    /// </summary>
+    protected static void TouchUntil(string name, Func<bool> done)
+    {
+        for (int i = 0; i < 900 && !done(); i++) Do("touch " + name + " 1");
+        Assert.True(done());
     }
 
     protected static void Hold(Vector2 screenPoint, int frames)

@@ -99,11 +99,11 @@ public class JobTests : GameTest
         EnterLevel(1);
         TouchPlayerController ship = Get<TouchPlayerController>("Player");
         Transform star = GameObject.Find("Star 1").transform;
-        while (Get<Collider2D>("Star 1").enabled) Do("touch Black Hole 1");
+        TouchUntil("Black Hole", () => !Get<Collider2D>("Star 1").enabled);
         Assert.Contains("Stars: 1", Do("show"));
         Do("touch Black Hole 10");
         Assert.InRange(star.localScale.x, 0.01f, 0.99f);
-        while (Get<Collider2D>("Fuel 1").enabled) Do("touch Black Hole 1");
+        TouchUntil("Black Hole", () => !Get<Collider2D>("Fuel 1").enabled);
         Assert.InRange(ship.Fuel, 9.9f, 10f);
         Do("frames 60");
         Assert.Null(GameObject.Find("Star 1"));
@@ -115,7 +115,7 @@ public class JobTests : GameTest
         EnterLevel(1);
         AudioSource sound = Get<AudioController>("Controllers").GetComponents<AudioSource>()[1];
         TouchPlayerController ship = Get<TouchPlayerController>("Player");
-        while (sound.oneShot == null || sound.oneShot.name != "hit") Do("touch Obstacle 1 1");
+        TouchUntil("Obstacle 1", () => sound.oneShot != null && sound.oneShot.name == "hit");
         Assert.Equal(0, ship.Hits);
         Do("touch Obstacle 1 120");
         Assert.Equal("Crash", Get<Animator>("Player").state);

@@ -47,7 +47,7 @@ public class RuleTests : GameTest
         EnterLevel(1);
         TouchPlayerController ship = Get<TouchPlayerController>("Player");
         ship.fuelLossRate = 5f;
-        while (ship.Fuel > 0f) Do("touch Black Hole 1");
+        TouchUntil("Black Hole", () => ship.Fuel == 0f);
         GameObject.Find("Fuel 1").transform.position = ship.transform.position;
         Do("frames 400");
         Assert.Equal(10f, ship.Fuel);
@@ -58,7 +58,7 @@ public class RuleTests : GameTest
     public void LostLevelShowsTheSavedStarsAgain()
     {
         EnterLevel(1);
-        while (Get<Collider2D>("Star 1").enabled) Do("touch Black Hole 1");
+        TouchUntil("Black Hole", () => !Get<Collider2D>("Star 1").enabled);
         Assert.Contains("Stars: 1", Do("show"));
         Get<TouchPlayerController>("Player").Death(true);
         Assert.Contains("Stars: 0", Do("show"));
