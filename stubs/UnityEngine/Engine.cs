@@ -56,9 +56,8 @@ namespace UnityEngine
                 List<Action> now = posted;
                 posted = new List<Action>();
                 now.ForEach(a => a());
-                foreach (MonoBehaviour b in Live().Where(b => !b.started))
+                foreach (MonoBehaviour b in Live().Where(b => !b.started && Runs(b)))
                 {
-                    if (!b || !b.enabled || !b.gameObject.activeInHierarchy) continue;
                     b.started = true;
                     Send(b, "Start");
                 }
@@ -91,12 +90,15 @@ namespace UnityEngine
                 .Where(b => b.awoken && b.enabled).ToList();
         }
 
+        // Checked again at each call, as an earlier call of the frame may have destroyed or hidden it.
+        private static bool Runs(MonoBehaviour b)
+        {
+            return b && b.enabled && b.gameObject.activeInHierarchy;
+        }
+
         private static void Call(string message)
         {
-            foreach (MonoBehaviour b in Live().Where(b => b.started))
-            {
-                if (b && b.enabled && b.gameObject.activeInHierarchy) Send(b, message);
-            }
+            foreach (MonoBehaviour b in Live().Where(b => b.started && Runs(b))) Send(b, message);
         }
 
         /// <summary>
@@ -122,7 +124,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Send(b, "Awake");
             }
-            if (b && b.enabled && b.gameObject.activeInHierarchy) Send(b, "OnEnable");
+            if (Runs(b)) Send(b, "OnEnable");
         }
 
         /// <summary>
