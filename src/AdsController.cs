@@ -60,12 +60,13 @@ public class AdsController : MonoBehaviour
     private void onAppLovinEventReceived(string ev)
     {
         // The event text is read as "REWARDAPPROVEDINFO|amount|name". The amount is parsed as a
-        // float and truncated, so "5.0" gives 5 stars.
+        // float with a period as decimal mark, whatever the device's locale, and truncated, so
+        // "5.0" gives 5 stars.
         if (ev.Contains("REWARDAPPROVEDINFO"))
         {
             char separator = '|';
             string[] splitResults = ev.Split(separator);
-            int currencyAmount = (int)(float.Parse(splitResults[1]));
+            int currencyAmount = (int)(float.Parse(splitResults[1], System.Globalization.CultureInfo.InvariantCulture));
             string currencyName = splitResults[2];
 
             // The reward is saved at once so it survives a quit before the next save.

@@ -14,8 +14,9 @@ public class InfoImageController : MonoBehaviour
     private void OnGUI()
     {
         Vector2 panelPos = Camera.main.WorldToScreenPoint(touchAreaPanel.transform.position);
-        // The rectangle is rebuilt each GUI pass from the panel's screen position and size.
-        touchArea = new Rect(panelPos.x, panelPos.y, touchAreaPanel.rect.width, touchAreaPanel.rect.height);
+        // The rectangle is rebuilt each GUI pass from the panel's screen position and size; rect.x
+        // and rect.y move it from the pivot to the panel's lower left corner.
+        touchArea = new Rect(panelPos.x + touchAreaPanel.rect.x, panelPos.y + touchAreaPanel.rect.y, touchAreaPanel.rect.width, touchAreaPanel.rect.height);
     }
 
     private void Start()

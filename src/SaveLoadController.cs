@@ -195,7 +195,10 @@ public class SaveLoadController : MonoBehaviour
         try
         {
             BinaryFormatter bf = new BinaryFormatter();
-            file = File.Create(Application.persistentDataPath + MyConstants.SAVE_FILENAME);
+            // The data is written, unbuffered so that a failed write throws here, to a temporary
+            // file that replaces the save only once it is complete, so the last save stays whole.
+            string path = Application.persistentDataPath + MyConstants.SAVE_FILENAME;
+            file = File.Create(path + ".tmp", 1);
             if (data != null)
             {
                 data.IsGameStartedFirstTime = isGameStartedFirstTime;
@@ -211,9 +214,12 @@ public class SaveLoadController : MonoBehaviour
                 data.LevelsBoughtByMoney = levelsBoughtByMoney;
                 data.LevelsTime = levelsTime;
                 bf.Serialize(file, data);
+                file.Close();
+                if (File.Exists(path)) File.Replace(path + ".tmp", path, null);
+                else File.Move(path + ".tmp", path);
             }
         }
-        catch (System.Exception e) { }
+        catch (System.Exception e) { Debug.LogException(e); }
         finally
         {
             // Closing in finally releases the handle even when Serialize throws.

@@ -137,8 +137,8 @@ public class TouchPlayerController : MonoBehaviour
         if (collision.gameObject.tag == "Obstacles")
         {
             // The first contact only warns, and hits increases one second later. Any contact once
-            // hits is at least 1 crashes. Stay fires every physics step, and each step starts
-            // another ApplyHit.
+            // hits is at least 1 crashes. Stay fires every physics step, but only the first
+            // contact starts ApplyHit.
             if (hits >= 1)
             {
                 AudioController.instance.PlayHitSound();
@@ -148,15 +148,15 @@ public class TouchPlayerController : MonoBehaviour
             }
             else
             {
-                // hitted is never reset here, so this sound plays only on the first contact.
+                // hitted is never reset here, so this sound and ApplyHit come only on the first contact.
                 if(!hitted)
                 {
                     AudioController.instance.PlayHitSound();
                     hitted = true;
+                    StartCoroutine(ApplyHit());
                 }
                 if (SaveLoadController.instance.vibration)
                     Handheld.Vibrate();
-                StartCoroutine(ApplyHit());
             }
         }
     }

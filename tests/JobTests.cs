@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -251,6 +252,25 @@ public class JobTests : GameTest
         AdsController.instance.ShowVideo();
         Do("frames 3");
         Assert.Equal(10, Saved.stars);
+
+        CultureInfo commaDecimals = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        commaDecimals.NumberFormat.NumberDecimalSeparator = ",";
+        commaDecimals.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo original = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = commaDecimals;
+        try
+        {
+            AppLovin.loadsFail = false;
+            AppLovin.rewardAmount = "5.0";
+            AdsController.instance.LoadVideo();
+            AdsController.instance.ShowVideo();
+            Do("frames 3");
+            Assert.Equal(15, Saved.stars);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = original;
+        }
     }
 
     [Fact]

@@ -220,6 +220,17 @@ namespace UnityEngine
     public enum FullScreenMovieScalingMode { AspectFit }
 
     /// <summary>
+    /// The console: errors go to standard error.
+    /// </summary>
+    public static class Debug
+    {
+        public static void LogException(Exception exception)
+        {
+            Console.Error.WriteLine(exception);
+        }
+    }
+
+    /// <summary>
     /// The device: it only records the calls.
     /// </summary>
     public static class Handheld
