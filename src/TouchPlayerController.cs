@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class TouchPlayerController : MonoBehaviour
@@ -28,8 +27,6 @@ public class TouchPlayerController : MonoBehaviour
     private float fuel;
     public float fuelLossRate;
     public float maxFuel;
-
-    private static Dictionary<string, int> ff;
 
     private void Awake()
     {
