@@ -39,11 +39,11 @@ public class SaveLoadController : MonoBehaviour
 
     private void Awake()
     {
-        MakeSingletone();
+        MakeSingleton();
         InitializeGameVariables();
     }
 
-    private void MakeSingletone()
+    private void MakeSingleton()
     {
         // A copy that arrives with a later scene destroys itself, so the first instance and its
         // loaded state persist across scenes.
