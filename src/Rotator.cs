@@ -17,15 +17,15 @@ public class Rotator : MonoBehaviour {
 	}
 	
 	void FixedUpdate () {
-        float init = 0f;
+        float step = 0f;
         if(direction != Direction.BackAndForth)
         {
-            init = speed * Time.fixedDeltaTime * Time.timeScale;
+            step = speed * Time.fixedDeltaTime * Time.timeScale;
         }
         else
         {
-            init = speed * Time.fixedDeltaTime * Time.timeScale;
-            float curr = transform.eulerAngles.z + init * dir;
+            step = speed * Time.fixedDeltaTime * Time.timeScale;
+            float curr = transform.eulerAngles.z + step * dir;
             // eulerAngles.z lies in 0–360. The arc between angle and 360 - angle is excluded, so
             // with angle 45 the object swings between 315 and 45 through 0.
             if (dir == 1 && curr > angle && curr < 360-angle)
@@ -38,6 +38,6 @@ public class Rotator : MonoBehaviour {
             }
         }
 
-        transform.Rotate(new Vector3(0f, 0f, init * dir));
+        transform.Rotate(new Vector3(0f, 0f, step * dir));
 	}
 }
