@@ -43,7 +43,7 @@ public class TouchPlayerController : MonoBehaviour
             // second while closing at 0.5 units per second.
             if (body.isKinematic && finish != null && isAlive)
             {
-                transform.RotateAround(finish.position, new Vector3(0, 0, 1), Time.deltaTime * 500f);
+                transform.RotateAround(finish.position, Vector3.forward, Time.deltaTime * 500f);
                 transform.position = Vector3.MoveTowards(transform.position, finish.position, Time.deltaTime * 0.5f);
             }
             // Thrust needs a touch off the pause button while the ship is alive and dynamic.
