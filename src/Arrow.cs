@@ -41,13 +41,11 @@ public class Arrow : MonoBehaviour
     {
         float a = flag ? 1 : 0;
         arrow.color = new Color(1f, 1f, 1f, a);
-        arrow.color = new Color(1f, 1f, 1f, a);
     }
 
     private void SetRotation()
     {
         Quaternion targetRotation = Quaternion.LookRotation(Vector3.forward, blackHole.transform.position - player.transform.position);
-        float angle = Quaternion.Angle(transform.rotation, targetRotation);
 
         // A Lerp factor of 1 lands exactly on the target, so the arrow snaps to face the black
         // hole each frame.
